@@ -52,8 +52,8 @@ public class CongratsScreen : UIScreen
     {
         if (SkinCollection.Instance.IndexList.Count > 0)
         {
-            // Unlike ShowScreen, this leaves the outline color from the previous skin.
             skinImage.texture = GameManager.Instance.SkinStore.Skins[SkinCollection.Instance.IndexList[0]].skinSprite.texture;
+            skinOutlineImage.color = GameManager.Instance.SkinStore.Skins[SkinCollection.Instance.IndexList[0]].outlineColor;
             nameOfSkin = GameManager.Instance.SkinStore.Skins[SkinCollection.Instance.IndexList[0]].name;
             SkinCollection.Instance.IndexList.RemoveAt(0);
         }
