@@ -275,6 +275,7 @@ namespace UnityEngine
             }
             coroutines.Clear();
             s_Time = s_Frame = 0;
+            Time.time = 0;
         }
 
         static List<MonoBehaviour> Behaviours()
