@@ -28,6 +28,7 @@ public class GameScreen : UIScreen {
     public Button takeScreenshot;
     private RectTransform ssButtonRect;
     Vector2 startingPos, endPos;
+    Coroutine buttonMove, buttonSlide;
 
     [SerializeField] private Slider m_Slider;
 
@@ -66,7 +67,10 @@ public class GameScreen : UIScreen {
         takeScreenshot.onClick.AddListener(()=> {
             StartCoroutine(TakeScreenshot());
             GameManager.Instance.screenshotTaken = true;
-            // Puts the button back at rest in case it was still sliding out.
+            // Stops the slide and puts the button back at rest.
+            StopCoroutine(buttonMove);
+            if (buttonSlide != null)
+                StopCoroutine(buttonSlide);
             ssButtonRect.anchoredPosition = startingPos;
         });
     }
@@ -91,7 +95,7 @@ public class GameScreen : UIScreen {
         screenshotAnim.Play("TakeScreenshot", 0, 1f);
         takeScreenshot.enabled = true;
 
-        StartCoroutine(WaitForButtonMove(endPos, .3f));
+        buttonMove = StartCoroutine(WaitForButtonMove(endPos, .3f));
 
         if (GameManager.Instance.SelectedControllerType == GameManager.ControllerType.Static)
             staticController.SetActive(true);
@@ -141,9 +145,9 @@ public class GameScreen : UIScreen {
     IEnumerator WaitForButtonMove(Vector2 end, float seconds)
     {
         yield return wfbs;
-        yield return StartCoroutine(MoveOverSeconds(startingPos, end, seconds));
+        yield return buttonSlide = StartCoroutine(MoveOverSeconds(startingPos, end, seconds));
         yield return wfbs;
-        yield return StartCoroutine(MoveOverSeconds(end, startingPos, seconds));        
+        yield return buttonSlide = StartCoroutine(MoveOverSeconds(end, startingPos, seconds));        
     }
 
     IEnumerator MoveOverSeconds(Vector2 start, Vector2 end, float seconds)

@@ -191,6 +191,11 @@ namespace UnityEngine
             return coroutine;
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            routine.done = true;
+        }
+
         public void StopAllCoroutines()
         {
             foreach (Coroutine coroutine in EngineLoop.coroutines.Where(c => c.owner == this))

@@ -138,6 +138,8 @@ public class GameTests
         Do("wait 1");
         Assert.Equal((Dead, "You left the arena!"), (Open, Text("messageText")));
         Assert.InRange(ScoreManager.LastSurviveTime, 24, 25);
+        Do("click WatchButton", "wait 5.1", "click takeScreenshot", "wait 1");
+        Assert.Equal(new Vector2(-150, -50), button.anchoredPosition);
     }
 
     [Fact]
