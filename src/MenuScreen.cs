@@ -110,9 +110,9 @@ public class MenuScreen : UIScreen
     private void SendGameAnalytics()
     {
         AnalyticManager.SendEvent(AnalyticManager.PlayTime, ScoreManager.LastSurviveTime);
-        AnalyticManager.SendEvent(AnalyticManager.LastScore, (float)ScoreManager.LastScore);
-        AnalyticManager.SendEvent(AnalyticManager.LastLevel, (float)ScoreManager.LastLevel);
-        AnalyticManager.SendEvent(AnalyticManager.LastKill, (float)ScoreManager.LastKill);
+        AnalyticManager.SendEvent(AnalyticManager.LastScore, ScoreManager.LastScore);
+        AnalyticManager.SendEvent(AnalyticManager.LastLevel, ScoreManager.LastLevel);
+        AnalyticManager.SendEvent(AnalyticManager.LastKill, ScoreManager.LastKill);
 
         if(GameManager.Instance.SelectedControllerType == GameManager.ControllerType.Static)
         {

@@ -28,7 +28,7 @@ public class ShareScreenshotScreen : UIScreen {
         ssImage.texture = CaptureScreenshot.instance.ScreenshotWithLogoTexture;
         // Keeps the preview height and sets the width from the texture's aspect; a 1920×1080
         // capture at height 300 gives width about 533.
-        ssImage.rectTransform.sizeDelta = new Vector2(ssImage.rectTransform.sizeDelta.y * ((float)ssImage.texture.width / (float)ssImage.texture.height), ssImage.rectTransform.sizeDelta.y);
+        ssImage.rectTransform.sizeDelta = new Vector2(ssImage.rectTransform.sizeDelta.y * ((float)ssImage.texture.width / ssImage.texture.height), ssImage.rectTransform.sizeDelta.y);
     }
 
     public override void HideScreen()
@@ -41,7 +41,7 @@ public class ShareScreenshotScreen : UIScreen {
 
     public void ShareOnTwitter()
     {
-        if (((Texture2D)ssImage.texture) != null)
+        if (ssImage.texture != null)
         {
             UM_ShareUtility.TwitterShare("Hey! Look at that awesome screenshot from #dotzio ! " + Utils.StorePageURL, CaptureScreenshot.instance.ScreenshotWithLogoTexture);
             Debug.Log("Share image");
