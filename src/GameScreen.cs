@@ -118,8 +118,7 @@ public class GameScreen : UIScreen {
             dynamicController.SetActive(false);
         
         // Survive time includes earlier segments through the offset set in ShowScreen.
-        var finishTime = Time.time - startTime;
-        ScoreManager.LastSurviveTime = finishTime;
+        ScoreManager.LastSurviveTime = Time.time - startTime;
         ScoreManager.LastScore = PlayerUnit.Point;
         ScoreManager.LastKill = PlayerUnit.KillCount;
         ScoreManager.LastLevel = PlayerUnit.Level;
