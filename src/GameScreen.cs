@@ -45,7 +45,7 @@ public class GameScreen : UIScreen {
 
     float startTime;
     WaitForEndOfFrame wfef = new WaitForEndOfFrame();
-    WaitForSeconds wfbs = new WaitForSeconds(5f);
+    WaitForSeconds wf5s = new WaitForSeconds(5f);
     WaitForSeconds wf1s = new WaitForSeconds(1f);
 
     private void Awake()
@@ -143,9 +143,9 @@ public class GameScreen : UIScreen {
     /// </summary>
     IEnumerator WaitForButtonMove(Vector2 end, float seconds)
     {
-        yield return wfbs;
+        yield return wf5s;
         yield return buttonSlide = StartCoroutine(MoveOverSeconds(startingPos, end, seconds));
-        yield return wfbs;
+        yield return wf5s;
         yield return buttonSlide = StartCoroutine(MoveOverSeconds(end, startingPos, seconds));        
     }
 

@@ -70,7 +70,7 @@ public class RatePopup : MonoBehaviour {
             RateStatus = RatePopupStatus.Remind;
             AnalyticManager.SendEvent("RateMyApp_PopupRate_Later");
             RateSessionCount = Utils.instance.SessionCount;
-            // The date string is compared by exact text in CanCanShowRate, so this format must
+            // The date string is compared by exact text in CanShowRate, so this format must
             // match the one used there.
             RemindDate = DateTime.Now.ToString("M/d/yyyy");
             Utils_OnSessionCountChanged();
